@@ -1,0 +1,76 @@
+using System;
+using System.Drawing;
+using System.Drawing.Text;
+using System.Drawing.Drawing2D;
+
+namespace TordeVo
+{
+	public class RoundRect
+	{
+		private const float m_shadowMoveX = 3;
+		private const float m_shadowMoveY = 3;
+		private const int m_shadowAlpha = 100;
+
+		private Graphics m_graphics;
+
+		/// <summary>
+		/// Sets text, smoothing and compositing modes on the caller's Graphics, so they stay in
+		/// effect for everything drawn on it afterwards.
+		/// </summary>
+		public RoundRect(Graphics graphics)
+		{
+			m_graphics = graphics;
+			graphics.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
+			graphics.SmoothingMode = SmoothingMode.AntiAlias;
+			graphics.CompositingQuality = CompositingQuality.HighQuality;
+		}
+
+		public void FillRoundRectangle(Color fillColor, int x, int y, int width, int height, bool shadow)
+		{
+			float x2 = Convert.ToSingle(x);
+			float y2 = Convert.ToSingle(y);
+			float width2 = Convert.ToSingle(width);
+			float height2 = Convert.ToSingle(height);
+
+			FillRoundRectangle(fillColor, x2, y2, width2, height2, shadow);
+		}
+
+		public void FillRoundRectangle(Color fillColor, float x, float y, float width, float height, bool shadow)
+		{
+			System.Drawing.RectangleF roundRect = new System.Drawing.RectangleF(x, y, width, height);
+			// The path is filled first because the shadow step moves this same path in place.
+			GraphicsPath roundRectPath = GetRoundedRect(roundRect);
+			SolidBrush brdr = new SolidBrush(fillColor);
+
+			m_graphics.FillPath(brdr, roundRectPath);
+				
+			//Create a shadow using GraphicsMatrix translate
+			if (shadow)
+			{
+				// The shadow is painted after the fill, so it lies over the shape, 3 units right
+				// and down, at alpha 100 of 255 in the fill colour.
+				Matrix shadowTransform = new Matrix();
+				shadowTransform.Translate(m_shadowMoveX, m_shadowMoveY);
+				roundRectPath.Transform(shadowTransform);
+
+				SolidBrush shadowBrdr = new SolidBrush(Color.FromArgb(m_shadowAlpha, fillColor.R, fillColor.G, fillColor.B));
+
+				m_graphics.FillPath(shadowBrdr, roundRectPath);
+			}
+		}
+
+		private GraphicsPath GetRoundedRect(RectangleF baseRect)
+		{
+			GraphicsPath roundRect = new GraphicsPath();
+			// Each end cap is a half circle with diameter equal to the height. The right arc's box
+			// starts at Right, so x=0, width=100, height=20 covers 0 to 120.
+			RectangleF topLeftArc = new RectangleF(baseRect.Left, baseRect.Top, baseRect.Height, baseRect.Height);
+			RectangleF topRightArc = new RectangleF(baseRect.Right, baseRect.Top, baseRect.Height, baseRect.Height);
+            roundRect.AddArc(topLeftArc, 90, 180);
+            roundRect.AddArc(topRightArc, 270, 180);
+            roundRect.CloseFigure();
+			
+			return roundRect;
+		}
+	}
+}

@@ -16,21 +16,17 @@ public class DayViewTests
 		public void Press(int x) { OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, 5, 0)); }
 	}
 
-	class PaintablePanel<T> where T : UserControl, new()
+	static Bitmap painted(UserControl panel)
 	{
-		public static Bitmap Paint(int width, int height)
-		{
-			T panel = new T();
-			panel.Size = new Size(width, height);
-			Bitmap bitmap = new Bitmap(width, height);
-			panel.DrawToBitmap(bitmap, new Rectangle(0, 0, width, height));
-			return bitmap;
-		}
+		panel.Size = new Size(100, 80);
+		Bitmap bitmap = new Bitmap(100, 80);
+		panel.DrawToBitmap(bitmap, new Rectangle(0, 0, 100, 80));
+		return bitmap;
 	}
 
 	// A 700 x 218 view at its widest scale: 650 pixels for the day from x = 50, and one source
 	// row of 200 pixels below the 18-pixel label strip.
-	static DayView shownView(Form form, ArrayList events, Trackbar slider)
+	static DayView shownView(Form form, ArrayList events)
 	{
 		DayView view = new DayView();
 		view.Size = new Size(700, 218);
@@ -38,7 +34,7 @@ public class DayViewTests
 		view.setEventsToDraw(events);
 		form.ClientSize = view.Size;
 		form.Controls.Add(view);
-		view.setDayViewSlider(slider);
+		view.setDayViewSlider(new Trackbar());
 		form.Show();
 		view.Refresh();
 		return view;
@@ -54,7 +50,7 @@ public class DayViewTests
 		noon.EndDate = DateTime.Today.AddHours(13);
 		using (Form form = new Form())
 		{
-			DayView view = shownView(form, new ArrayList { noon }, new Trackbar());
+			DayView view = shownView(form, new ArrayList { noon });
 			EventHeader clicked = null;
 			int noEventClicks = 0;
 			view.EventClicked += delegate(EventHeader theEvent, int clicks) { clicked = theEvent; };
@@ -75,7 +71,7 @@ public class DayViewTests
 	{
 		using (Form form = new Form())
 		{
-			DayView view = shownView(form, new ArrayList(), new Trackbar());
+			DayView view = shownView(form, new ArrayList());
 			byte[] data = Convert.FromBase64String(view.FetchViewAsBase64());
 			using (Image image = Image.FromStream(new MemoryStream(data)))
 			{
@@ -89,14 +85,16 @@ public class DayViewTests
 	public void PanelsPaintWhiteInsideALightGreyBorder()
 	{
 		int lightGrey = Color.LightGray.ToArgb();
-		foreach (Bitmap panel in new Bitmap[] { PaintablePanel<WhitePanel>.Paint(100, 80), PaintablePanel<InfoPanel>.Paint(100, 80) })
+		Bitmap white = painted(new WhitePanel());
+		Bitmap info = painted(new InfoPanel());
+		foreach (Bitmap panel in new Bitmap[] { white, info })
 		{
 			Assert.Equal(lightGrey, panel.GetPixel(0, 40).ToArgb());
 			Assert.Equal(lightGrey, panel.GetPixel(99, 79).ToArgb());
 			Assert.Equal(Color.White.ToArgb(), panel.GetPixel(50, 30).ToArgb());
 		}
-		Assert.Equal(Color.White.ToArgb(), PaintablePanel<WhitePanel>.Paint(100, 80).GetPixel(50, 60).ToArgb());
-		Assert.Equal(lightGrey, PaintablePanel<InfoPanel>.Paint(100, 80).GetPixel(50, 60).ToArgb());
+		Assert.Equal(Color.White.ToArgb(), white.GetPixel(50, 60).ToArgb());
+		Assert.Equal(lightGrey, info.GetPixel(50, 60).ToArgb());
 	}
 
 	[Fact]

@@ -5,8 +5,8 @@ using System.Windows.Forms;
 using Garrotia.Interfaces;
 using Xunit;
 
-// The forms share one UI thread's worth of state, and the player's state is a process-wide
-// environment variable: run the tests one at a time.
+// Windows Forms under Mono wants one thread, and the player's state and the licence folder are
+// process-wide environment variables: run the tests one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 static class Support

@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using Garrotia;
@@ -41,32 +42,42 @@ public class DialogTests
 	}
 
 	[Fact]
-	public void PostNoteRaisesNoteObservedOnlyForPostedText()
+	public void PostNoteFromTheMenuRaisesNoteObservedOnlyForPostedTextAndOnlyHides()
 	{
-		using (PostNote note = new PostNote())
+		using (MainWindow window = new MainWindow())
 		{
+			window.Show();
+			PostNote note = (PostNote) Support.Field(window, "m_postNote");
 			string posted = null;
 			bool withPage = false;
 			note.NoteObserved += delegate(string text, bool associate) { posted = text; withPage = associate; };
 			MemoEdit field = Support.Find<MemoEdit>(note, "postEditField");
-			note.Show();
+			SimpleButton post = Support.Find<SimpleButton>(note, "postPostButton");
+			// Shown modal, the menu handler would not return: end such a showing, so the test fails.
+			EventHandler endModal = delegate { if (note.Modal) { note.DialogResult = DialogResult.Cancel; } };
+			Application.Idle += endModal;
 
-			field.Text = "kept";
-			Support.Find<SimpleButton>(note, "postCancelButton").PerformClick();
-			Assert.Equal("kept", field.Text);
+			Support.Call(window, "postNoteMenuItem_Click", null, EventArgs.Empty);
+			post.PerformClick();
+			Assert.False(note.Visible || note.IsDisposed);
 			Assert.Null(posted);
 
-			note.Show();
+			Support.Call(window, "postNoteMenuItem_Click", null, EventArgs.Empty);
+			Assert.True(note.Visible);
+			field.Text = "kept";
+			Support.Find<SimpleButton>(note, "postCancelButton").PerformClick();
+			Assert.False(note.Visible);
+			Assert.Null(posted);
+
+			Support.Call(window, "postNoteMenuItem_Click", null, EventArgs.Empty);
+			Assert.Equal("kept", field.Text);
 			Support.Find<CheckEdit>(note, "postCheckbox").Checked = true;
-			Support.Find<SimpleButton>(note, "postPostButton").PerformClick();
+			post.PerformClick();
 			Assert.Equal("kept", posted);
 			Assert.True(withPage);
 			Assert.Equal("", field.Text);
-
-			posted = null;
-			note.Show();
-			Support.Find<SimpleButton>(note, "postPostButton").PerformClick();
-			Assert.Null(posted);
+			Assert.False(note.Visible);
+			Application.Idle -= endModal;
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Garrotia.Interfaces;
 using Xunit;
@@ -32,6 +33,17 @@ static class Support
 		return file;
 	}
 
+	public static object Field(object owner, string name)
+	{
+		return owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+	}
+
+	/// <summary>Calls a private method, such as a menu item's handler, as the program does.</summary>
+	public static void Call(object owner, string name, params object[] args)
+	{
+		owner.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, args);
+	}
+
 	public static T Find<T>(Control parent, string name) where T : Control
 	{
 		return (T) parent.Controls.Find(name, true)[0];
@@ -46,7 +58,7 @@ class FakePlugin : OLIPlugin
 	public string Name { get; private set; }
 	public string Title { get { return ""; } }
 	public string Type { get { return ""; } }
-	public string Url { get { return ""; } }
+	public string Url { get { return "http://" + Name + ".example/page"; } }
 	public string Subtitle { get { return ""; } }
 	public string To { get { return ""; } }
 	public string From { get { return ""; } }

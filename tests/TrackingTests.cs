@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Reflection;
 using Garrotia;
 using TordeVo;
 using Xunit;
@@ -10,12 +9,7 @@ public class TrackingTests
 {
 	static void poll(MainWindow window)
 	{
-		typeof(MainWindow).GetMethod("pollPlugins", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, null);
-	}
-
-	static ArrayList events(MainWindow window)
-	{
-		return (ArrayList) typeof(MainWindow).GetField("m_events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+		Support.Call(window, "pollPlugins");
 	}
 
 	[Fact]
@@ -24,7 +18,7 @@ public class TrackingTests
 		string file = Support.PlayerPlaying("Song A", "Artist", "Album");
 		using (MainWindow window = new MainWindow())
 		{
-			ArrayList logged = events(window);
+			ArrayList logged = (ArrayList) Support.Field(window, "m_events");
 			Assert.Single(logged);
 			EventHeader first = (EventHeader) logged[0];
 			Assert.Equal("iTunes", first.Name);
@@ -41,9 +35,24 @@ public class TrackingTests
 			Assert.Equal("Song B", ((EventHeader) logged[1]).Title);
 			Assert.NotEqual(first.Uid, ((EventHeader) logged[1]).Uid);
 
-			File.Delete(file);
+			// Blocked polls neither extend the last event nor start one; case is ignored.
+			PreferencesData prefs = (PreferencesData) Support.Field(window, "m_prefsData");
+			prefs.keywordsBlockArray.Add("song b");
+			prefs.webPageURLsBlockArray.Add("WEB.example");
+			((ArrayList) Support.Field(window, "m_pluginsArray")).Add(new FakePlugin("web", true));
+			DateTime songBEnd = ((EventHeader) logged[1]).EndDate;
 			poll(window);
 			Assert.Equal(2, logged.Count);
+			Assert.Equal(songBEnd, ((EventHeader) logged[1]).EndDate);
+
+			File.WriteAllLines(file, new string[] { "Song C", "Artist", "Album" });
+			poll(window);
+			Assert.Equal(3, logged.Count);
+			Assert.Equal("Song C", ((EventHeader) logged[2]).Title);
+
+			File.Delete(file);
+			poll(window);
+			Assert.Equal(3, logged.Count);
 		}
 	}
 

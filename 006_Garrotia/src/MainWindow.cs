@@ -51,6 +51,7 @@ namespace Garrotia
 			dayView.EventClicked += new DayView.EventClickedHandler(dayView_EventClicked);
 			dayView.ViewClickedNoEvent += new DayView.ViewClickedNoEventHandler(dayView_ViewClickedNoEvent);
 			m_postNote.NoteObserved += new PostNote.notePostedHandler(postNote_NoteObserved);
+			m_postNote.FormClosing += new FormClosingEventHandler(postNote_FormClosing);
 
 			pollPlugins();
 			pollTimer.Start();
@@ -150,13 +151,14 @@ namespace Garrotia
 
 		/// <summary>
 		/// Polls each active plug-in once. A successful poll extends the plug-in's last event
-		/// while it reports the same title, else starts a new event.
+		/// while it reports the same title, else starts a new event. A poll whose title holds a
+		/// blocked keyword, or whose Url holds a blocked web page, is not logged.
 		/// </summary>
 		private void pollPlugins()
 		{
 			foreach (OLIPlugin thePlugin in m_pluginsArray)
 			{
-				if (!thePlugin.Active || !thePlugin.Execute())
+				if (!thePlugin.Active || !thePlugin.Execute() || isBlocked(thePlugin))
 				{
 					continue;
 				}
@@ -179,6 +181,24 @@ namespace Garrotia
 				}
 			}
 			dayView.Invalidate();
+		}
+
+		private bool isBlocked(OLIPlugin thePlugin)
+		{
+			return containsAny(thePlugin.Title, m_prefsData.keywordsBlockArray)
+				|| containsAny(thePlugin.Url, m_prefsData.webPageURLsBlockArray);
+		}
+
+		private static bool containsAny(string text, ArrayList blockedEntries)
+		{
+			foreach (string entry in blockedEntries)
+			{
+				if (text.IndexOf(entry, StringComparison.OrdinalIgnoreCase) >= 0)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		private void dayView_EventClicked(EventHeader theEvent, int numberOfClicks)
@@ -212,7 +232,18 @@ namespace Garrotia
 
 		private void postNoteMenuItem_Click(object sender, System.EventArgs e)
 		{
-			m_postNote.ShowDialog(this);
+			// Modeless: under Mono a kept dialog shown again with ShowDialog can leave this
+			// window disabled once it has been ended both by Close() and by Hide().
+			m_postNote.Show(this);
+		}
+
+		private void postNote_FormClosing(object sender, FormClosingEventArgs e)
+		{
+			if (e.CloseReason == CloseReason.UserClosing)
+			{
+				e.Cancel = true;
+				m_postNote.Hide();
+			}
 		}
 
 		private void postNote_NoteObserved(string theNote, bool associateWithPage)

@@ -45,6 +45,9 @@ public class TrackingTests
 			Assert.Equal(2, logged.Count);
 			Assert.Equal(songBEnd, ((EventHeader) logged[1]).EndDate);
 
+			// An empty entry, as "song b, " leaves in either list, blocks nothing.
+			prefs.keywordsBlockArray.Add("");
+			prefs.webPageURLsBlockArray.Add("");
 			File.WriteAllLines(file, new string[] { "Song C", "Artist", "Album" });
 			poll(window);
 			Assert.Equal(3, logged.Count);

@@ -193,7 +193,7 @@ namespace Garrotia
 		{
 			foreach (string entry in blockedEntries)
 			{
-				if (text.IndexOf(entry, StringComparison.OrdinalIgnoreCase) >= 0)
+				if (entry.Length > 0 && text.IndexOf(entry, StringComparison.OrdinalIgnoreCase) >= 0)
 				{
 					return true;
 				}

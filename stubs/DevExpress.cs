@@ -159,9 +159,9 @@ namespace DevExpress.XtraEditors
 			CheckOnClick = true;
 		}
 
-		public new object SelectedValue
+		public object GetItemValue(int index)
 		{
-			get { return SelectedItem; }
+			return Items[index];
 		}
 
 		protected override void OnItemCheck(System.Windows.Forms.ItemCheckEventArgs ice)

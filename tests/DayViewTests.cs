@@ -24,45 +24,87 @@ public class DayViewTests
 		return bitmap;
 	}
 
-	// A 700 x 218 view at its widest scale: 650 pixels for the day from x = 50, and one source
-	// row of 200 pixels below the 18-pixel label strip.
-	static DayView shownView(Form form, ArrayList events)
+	// A 700 x 218 view at its widest scale: 650 pixels for the day from x = 50, and below the
+	// 18-pixel label strip one row of 200 pixels for one source.
+	static DayView newView(ArrayList events, params object[] sources)
 	{
 		DayView view = new DayView();
 		view.Size = new Size(700, 218);
-		view.Plugins = new ArrayList { new iTunesPlugin.OLPlugin() };
+		view.Plugins = new ArrayList(sources);
 		view.setEventsToDraw(events);
+		view.setDayViewSlider(new Trackbar());
+		return view;
+	}
+
+	static DayView shown(Form form, DayView view)
+	{
+		form.Controls.Clear();
 		form.ClientSize = view.Size;
 		form.Controls.Add(view);
-		view.setDayViewSlider(new Trackbar());
 		form.Show();
 		view.Refresh();
 		return view;
 	}
 
+	static EventHeader iTunesEvent(double fromHour, double toHour)
+	{
+		EventHeader theEvent = new EventHeader();
+		theEvent.Uid = fromHour.ToString();
+		theEvent.Name = "iTunes";
+		theEvent.Date = DateTime.Today.AddHours(fromHour);
+		theEvent.EndDate = DateTime.Today.AddHours(toHour);
+		return theEvent;
+	}
+
+	static void click(DayView view, int x, int y)
+	{
+		view.dayViewMouseDownActionHandler(view, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+	}
+
 	[Fact]
 	public void ClickOnABarRaisesEventClickedAndElsewhereViewClickedNoEvent()
 	{
-		EventHeader noon = new EventHeader();
-		noon.Uid = "1";
-		noon.Name = "iTunes";
-		noon.Date = DateTime.Today.AddHours(12);
-		noon.EndDate = DateTime.Today.AddHours(13);
+		EventHeader noon = iTunesEvent(12, 13);
 		using (Form form = new Form())
 		{
-			DayView view = shownView(form, new ArrayList { noon });
+			DayView view = newView(new ArrayList { noon }, new iTunesPlugin.OLPlugin());
 			EventHeader clicked = null;
 			int noEventClicks = 0;
 			view.EventClicked += delegate(EventHeader theEvent, int clicks) { clicked = theEvent; };
 			view.ViewClickedNoEvent += delegate { noEventClicks++; };
 
-			int noonX = 50 + 650 / 2;
-			view.dayViewMouseDownActionHandler(view, new MouseEventArgs(MouseButtons.Left, 1, noonX + 5, 118, 0));
-			Assert.Same(noon, clicked);
-			Assert.Equal(0, noEventClicks);
-
-			view.dayViewMouseDownActionHandler(view, new MouseEventArgs(MouseButtons.Left, 1, noonX - 100, 118, 0));
+			// Before the first paint no hour line is known yet; the view still paints after.
+			click(view, 10, 5);
 			Assert.Equal(1, noEventClicks);
+			shown(form, view);
+
+			int noonX = 50 + 650 / 2;
+			click(view, noonX + 5, 118);
+			Assert.Same(noon, clicked);
+			Assert.Equal(1, noEventClicks);
+
+			click(view, noonX - 100, 118);
+			Assert.Equal(2, noEventClicks);
+
+			// The bar ends at 13:00, 27 pixels right of noon.
+			Bitmap drawn = new Bitmap(700, 218);
+			view.DrawToBitmap(drawn, new Rectangle(0, 0, 700, 218));
+			Assert.NotEqual(Color.White.ToArgb(), drawn.GetPixel(noonX + 20, 120).ToArgb());
+			Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(noonX + 30, 120).ToArgb());
+
+			// Three sources need 80-pixel rows and scrolling, which takes 16 pixels off the width:
+			// 634 pixels for the day, 26.4 an hour. Zoomed in fully on 12:00, one hour fills them.
+			EventHeader halfPast = iTunesEvent(12.5, 12.75);
+			view = shown(form, newView(new ArrayList { halfPast },
+				new iTunesPlugin.OLPlugin(), new FakePlugin("A", true), new FakePlugin("B", true)));
+			view.EventClicked += delegate(EventHeader theEvent, int clicks) { clicked = theEvent; };
+			view.ViewClickedNoEvent += delegate { noEventClicks++; };
+			click(view, 50 + 12 * 634 / 24 + 10, 5);
+			Trackbar slider = (Trackbar) Support.Field(view, "m_dayViewSlider");
+			slider.Value = slider.Maximum;
+			view.Refresh();
+			click(view, 50 + 634 / 2 + 5, 60);
+			Assert.Same(halfPast, clicked);
 		}
 	}
 
@@ -71,7 +113,7 @@ public class DayViewTests
 	{
 		using (Form form = new Form())
 		{
-			DayView view = shownView(form, new ArrayList());
+			DayView view = shown(form, newView(new ArrayList(), new iTunesPlugin.OLPlugin()));
 			byte[] data = Convert.FromBase64String(view.FetchViewAsBase64());
 			using (Image image = Image.FromStream(new MemoryStream(data)))
 			{

@@ -360,6 +360,7 @@ namespace Garrotia.View
 						}
 					}
 				}
+				hourLabelFont.Dispose();
 
 				// Source Labels		
                 
@@ -437,10 +438,9 @@ namespace Garrotia.View
                             else
                             {
                                 float fromRef = minuteOfDate * m_timeViewZoomFactor;
-                                // Uses this.Width, while Draw may have narrowed theWidth by 16 for
-                                // the scrollbar, so bars can sit slightly off the hour lines when
-                                // scrolling is active.
-                                float full = (m_timeScaleReference) * (this.Width - mk_viewIconOffset);
+                                // Hour 24's line holds the width Draw used, which it may have narrowed
+                                // by 16 for the scrollbar, so bars stay on the hour lines.
+                                float full = (m_timeScaleReference) * (m_hourLineXCoord[24] - mk_viewIconOffset);
                                 float ratio = m_timeViewZoomSliderMaxValue - m_timeViewZoomSliderMinValue;
 
                                 float normalizedTimeViewZoomFactor = m_timeViewZoomFactor - m_timeViewZoomSliderMinValue;
@@ -456,7 +456,7 @@ namespace Garrotia.View
                             else
                             {
                                 float fromRef = minuteOfEndDate * m_timeViewZoomFactor;
-                                float full = (m_timeScaleReference) * (this.Width - mk_viewIconOffset);
+                                float full = (m_timeScaleReference) * (m_hourLineXCoord[24] - mk_viewIconOffset);
                                 float ratio = m_timeViewZoomSliderMaxValue - m_timeViewZoomSliderMinValue;
 
                                 float normalizedTimeViewZoomFactor = m_timeViewZoomFactor - m_timeViewZoomSliderMinValue;
@@ -584,10 +584,9 @@ namespace Garrotia.View
 		public void dayViewMouseDownActionHandler(Object sender, MouseEventArgs theEvent)
 		{
 			int index = 0;
-			for( ; index < m_hourLineXCoord.Length; index++ )
+			for( ; index < m_hourLineXCoord.Length-1; index++ )
 			{
-				// Reads index+1, so a click right of every hour line runs past the 25-entry array;
-				// the IndexOutOfRangeException is not caught here.
+				// Reads index+1, so the loop stops at the last hour line.
 				if(m_hourLineXCoord[index+1] > theEvent.X)
 				{
 					m_timeScaleReference = index;
@@ -597,9 +596,8 @@ namespace Garrotia.View
 			
 			if(theEvent.X > m_hourLineXCoord[m_hourLineXCoord.Length-1])
 			{
-				// Sets the reference to 25, one past the last valid hour index; Draw then indexes
-				// m_hourLineXCoord with it in the background fill.
-				m_timeScaleReference = m_hourLineXCoord.Length;
+				// Right of the last hour line picks the last hour, 23.
+				m_timeScaleReference = m_hourLineXCoord.Length-2;
 			}
 
             ICollection theRectCollection = m_eventLocation.Keys;
@@ -637,6 +635,7 @@ namespace Garrotia.View
 			// The bitmap only takes resolution from the screen graphics; drawing goes to a
 			// graphics on the bitmap, without the border, for export.
 			Bitmap bitmap1 = new Bitmap(this.Width, this.Height, g);
+			g.Dispose();
 			g = Graphics.FromImage(bitmap1);
 			
 			Draw(g, false);
@@ -656,6 +655,7 @@ namespace Garrotia.View
                 theBitmap.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
                 dataSent = Convert.ToBase64String(ms.ToArray());
             }
+			theBitmap.Dispose();
 			
 			return dataSent;
 		}

@@ -56,16 +56,20 @@ namespace TordeVo
 				SolidBrush shadowBrdr = new SolidBrush(Color.FromArgb(m_shadowAlpha, fillColor.R, fillColor.G, fillColor.B));
 
 				m_graphics.FillPath(shadowBrdr, roundRectPath);
+				shadowBrdr.Dispose();
+				shadowTransform.Dispose();
 			}
+			brdr.Dispose();
+			roundRectPath.Dispose();
 		}
 
 		private GraphicsPath GetRoundedRect(RectangleF baseRect)
 		{
 			GraphicsPath roundRect = new GraphicsPath();
 			// Each end cap is a half circle with diameter equal to the height. The right arc's box
-			// starts at Right, so x=0, width=100, height=20 covers 0 to 120.
+			// ends at Right, so x=0, width=100, height=20 covers 0 to 100.
 			RectangleF topLeftArc = new RectangleF(baseRect.Left, baseRect.Top, baseRect.Height, baseRect.Height);
-			RectangleF topRightArc = new RectangleF(baseRect.Right, baseRect.Top, baseRect.Height, baseRect.Height);
+			RectangleF topRightArc = new RectangleF(baseRect.Right - baseRect.Height, baseRect.Top, baseRect.Height, baseRect.Height);
             roundRect.AddArc(topLeftArc, 90, 180);
             roundRect.AddArc(topRightArc, 270, 180);
             roundRect.CloseFigure();

@@ -462,7 +462,7 @@ namespace Garrotia
 		// User has clicked in the checkbox for a particular plugin.
 		private void sourcesListBoxControl_ItemCheck(object sender, DevExpress.XtraEditors.Controls.ItemCheckEventArgs e)
 		{
-			string pluginName = (string) this.sourcesListBoxControl.SelectedValue;
+			string pluginName = (string) this.sourcesListBoxControl.GetItemValue(e.Index);
 			
 			Garrotia.Interfaces.OLIPlugin p = null;
 			foreach(Garrotia.Interfaces.OLIPlugin plg in m_pluginsArray)
@@ -484,7 +484,7 @@ namespace Garrotia
 				else
 				{
 					// Undo changes.
-					this.sourcesListBoxControl.SetItemCheckState(this.sourcesListBoxControl.SelectedIndex, CheckState.Unchecked);
+					this.sourcesListBoxControl.SetItemCheckState(e.Index, CheckState.Unchecked);
 					
 					// Show nag screen.
 					if (prdForm == null)

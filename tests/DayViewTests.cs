@@ -93,7 +93,7 @@ public class DayViewTests
 			Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(noonX + 30, 120).ToArgb());
 
 			// Three sources need 80-pixel rows and scrolling, which takes 16 pixels off the width:
-			// 634 pixels for the day, 26.4 an hour. With 12:00 picked and the zoom at its widest,
+			// 634 pixels for the day, 26.4 an hour. With 12:00 picked and the view fully zoomed in,
 			// that hour fills them and 12:30 lies in the middle.
 			EventHeader halfPast = iTunesEvent(12.5, 12.75);
 			view = shown(form, newView(new ArrayList { halfPast },

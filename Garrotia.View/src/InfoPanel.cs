@@ -3,10 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using System;
-using System.Windows.Forms;
-using System.Drawing;
-
 namespace Garrotia.View
 {
     /// <summary>

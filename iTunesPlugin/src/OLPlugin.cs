@@ -45,8 +45,8 @@ namespace iTunesPlugin
             // The resource name is the default namespace plus the file name, so renaming either
             // changes the name needed here; if the stream is not found, the plugin cannot be
             // constructed.
-            Stream i_image = i_assembly.GetManifestResourceStream("iTunesPlugin.itunes.tif");
-            m_image = new Bitmap(i_image);
+            Stream i_imageStream = i_assembly.GetManifestResourceStream("iTunesPlugin.itunes.tif");
+            m_image = new Bitmap(i_imageStream);
 
             m_color = Color.Green;
         }
@@ -169,7 +169,7 @@ namespace iTunesPlugin
                track = app.CurrentTrack;
                 m_title = track.Name;
                 m_from = track.Artist;
-                m_subtitle = track.Album;;
+                m_subtitle = track.Album;
             }
             catch{}
             // Only a missing track counts as failure here; an exception after the track was

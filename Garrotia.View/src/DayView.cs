@@ -96,8 +96,8 @@ namespace Garrotia.View
 			
 			// Minimum zoom fits 1440 minutes into the area right of the icon column, maximum fits
 			// 60; a 368-wide control gives 318/1440 ≈ 0.22 and 318/60 = 5.3 pixels per minute.
-			m_timeViewZoomSliderMinValue = ((float) (this.Width-mk_viewIconOffset)) / ((float) mk_minutesInDayView);
-			m_timeViewZoomSliderMaxValue = ((float) (this.Width-mk_viewIconOffset)) / ((float) mk_minutesInHourView);
+			m_timeViewZoomSliderMinValue = (float) (this.Width-mk_viewIconOffset) / mk_minutesInDayView;
+			m_timeViewZoomSliderMaxValue = (float) (this.Width-mk_viewIconOffset) / mk_minutesInHourView;
 
 			m_dayViewSlider.Minimum = m_timeViewZoomSliderMinValue;
 			m_dayViewSlider.Maximum = m_timeViewZoomSliderMaxValue;
@@ -186,8 +186,8 @@ namespace Garrotia.View
 
 				// Recomputed on every paint so the slider range follows resizing and the scrollbar
 				// width taken off theWidth.
-				m_timeViewZoomSliderMinValue = ((float) (theWidth-mk_viewIconOffset)) / ((float) mk_minutesInDayView);
-                m_timeViewZoomSliderMaxValue = ((float) (theWidth - mk_viewIconOffset)) / ((float) mk_minutesInHourView);
+				m_timeViewZoomSliderMinValue = (float) (theWidth-mk_viewIconOffset) / mk_minutesInDayView;
+                m_timeViewZoomSliderMaxValue = (float) (theWidth - mk_viewIconOffset) / mk_minutesInHourView;
 
 				m_dayViewSlider.Minimum = m_timeViewZoomSliderMinValue;
 				m_dayViewSlider.Maximum = m_timeViewZoomSliderMaxValue;
@@ -281,14 +281,14 @@ namespace Garrotia.View
 						
 						for (int j=0; j<repeatNum; j++)
 						{
-                            graphicsObj.DrawImage(m_hourBackHiliteImage, tempXOffset, 1, 6, 18);
+                            graphicsObj.DrawImage(m_hourBackHiliteImage, tempXOffset, 1, 6, mk_topLabelOffset);
 							tempXOffset += 4;
 						}
 
 						tempXOffset = m_hourLineXCoord[i] - 6;
 						for (int j=0; j<repeatNum; j++)
 						{
-							graphicsObj.DrawImage( m_hourBackHiliteImage, tempXOffset, 1, 6, 18);
+							graphicsObj.DrawImage( m_hourBackHiliteImage, tempXOffset, 1, 6, mk_topLabelOffset);
 							tempXOffset -= 4;
 						}
 					}
@@ -427,8 +427,8 @@ namespace Garrotia.View
                         // Check if event should be drawn
                         if (m_sourcesYCoordHashtable.Contains(tempEventHeader.Name))
                         {
-                            int minuteOfDate = theDate.Hour * 60 + theDate.Minute;
-                            int minuteOfEndDate = theEndDate.Hour * 60 + theEndDate.Minute;
+                            int minuteOfDate = theDate.Hour * mk_minutesInHourView + theDate.Minute;
+                            int minuteOfEndDate = theEndDate.Hour * mk_minutesInHourView + theEndDate.Minute;
 
                             float fromZeroReference = 0;
                             if (m_timeViewZoomFactor == m_timeViewZoomSliderMinValue)
@@ -496,15 +496,14 @@ namespace Garrotia.View
                                 yOffset = (int)m_eventYOffsetHashtable[tempEventHeader.Uid];
                             }
 
-                            int heightOfSource = 0;
-                            heightOfSource = (int)m_sourcesYCoordHashtable[tempEventHeader.Name];
+                            int sourceBottomYCoord = (int)m_sourcesYCoordHashtable[tempEventHeader.Name];
 
                             // Row height is re-derived from AutoScrollMinSize, which Draw set just
                             // before calling this, so it matches the rows drawn in the same pass.
                             int presentHeight = AutoScrollMinSize.Height - mk_topLabelOffset;
                             int theSourceHeight = presentHeight / m_activePlugins.Count;
 
-                            int yPosition = heightOfSource - (theSourceHeight / 2);
+                            int yPosition = sourceBottomYCoord - (theSourceHeight / 2);
                             // Offsets step by a seventh of the row height around the row's middle;
                             // with an 80-pixel row the offsets -2..2 span -22 to +22 pixels.
                             int yPosition1 = yPosition + yOffset * (theSourceHeight / 7);
@@ -548,9 +547,9 @@ namespace Garrotia.View
                     }
                 }
             }
-            catch (ArgumentNullException anepop)
+            catch (ArgumentNullException ane)
             {
-                Console.WriteLine(anepop.Message);
+                Console.WriteLine(ane.Message);
             }
             catch (ArgumentException ae)
             {

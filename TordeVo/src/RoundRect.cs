@@ -27,12 +27,7 @@ namespace TordeVo
 
 		public void FillRoundRectangle(Color fillColor, int x, int y, int width, int height, bool shadow)
 		{
-			float x2 = Convert.ToSingle(x);
-			float y2 = Convert.ToSingle(y);
-			float width2 = Convert.ToSingle(width);
-			float height2 = Convert.ToSingle(height);
-
-			FillRoundRectangle(fillColor, x2, y2, width2, height2, shadow);
+			FillRoundRectangle(fillColor, (float) x, (float) y, (float) width, (float) height, shadow);
 		}
 
 		public void FillRoundRectangle(Color fillColor, float x, float y, float width, float height, bool shadow)
@@ -40,9 +35,9 @@ namespace TordeVo
 			System.Drawing.RectangleF roundRect = new System.Drawing.RectangleF(x, y, width, height);
 			// The path is filled first because the shadow step moves this same path in place.
 			GraphicsPath roundRectPath = GetRoundedRect(roundRect);
-			SolidBrush brdr = new SolidBrush(fillColor);
+			SolidBrush fillBrush = new SolidBrush(fillColor);
 
-			m_graphics.FillPath(brdr, roundRectPath);
+			m_graphics.FillPath(fillBrush, roundRectPath);
 				
 			//Create a shadow using GraphicsMatrix translate
 			if (shadow)
@@ -53,13 +48,13 @@ namespace TordeVo
 				shadowTransform.Translate(m_shadowMoveX, m_shadowMoveY);
 				roundRectPath.Transform(shadowTransform);
 
-				SolidBrush shadowBrdr = new SolidBrush(Color.FromArgb(m_shadowAlpha, fillColor.R, fillColor.G, fillColor.B));
+				SolidBrush shadowBrush = new SolidBrush(Color.FromArgb(m_shadowAlpha, fillColor.R, fillColor.G, fillColor.B));
 
-				m_graphics.FillPath(shadowBrdr, roundRectPath);
-				shadowBrdr.Dispose();
+				m_graphics.FillPath(shadowBrush, roundRectPath);
+				shadowBrush.Dispose();
 				shadowTransform.Dispose();
 			}
-			brdr.Dispose();
+			fillBrush.Dispose();
 			roundRectPath.Dispose();
 		}
 
